@@ -1,0 +1,53 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+
+public abstract class GameFieldObjectsBlockBase : MonoBehaviour_ChangeSkin, 
+    IBeginDragHandler, IDragHandler, IEndDragHandler, IPointerDownHandler,IPointerUpHandler, IGameFieldObjectUpdateCall
+{
+    public virtual GameFieldObjectsBlockType GameFieldObjectsBlockType { get { return GameFieldObjectsBlockType.halfSquareBlockHorizontal; } }
+    public abstract void Init(int value = 0);
+    public abstract void SetGameFieldObjectsInBlock(List<GameFieldObjectData> value);
+    public abstract void SetAvailablePositionForDrop(List<Point> value);
+    public abstract void SetGameFieldObjectsBlockOperationMode( GameFieldObjectsBlock.eGameFieldObjectsBlockOperationMode OperationMode, int RefreshCount);
+    public abstract void ScaleToNeededSize();
+
+    public abstract void OnBeginDrag(PointerEventData eventData);
+    public abstract void OnDrag(PointerEventData data);
+    public abstract void OnEndDrag(PointerEventData eventData);
+    public abstract void OnPointerDown(PointerEventData data);
+    public abstract void OnPointerUp(PointerEventData data);
+    public virtual void UpdateCall() { }
+
+    public abstract void LockGameFieldObjectsBlock();
+    public abstract void UnlockGameFieldObjectsBlock();
+
+    protected virtual Vector3 CalculateGameFieldObjectPosition(Point offset)
+    {
+        Vector3 gameFieldObjectPosition = Vector3.zero;
+
+        gameFieldObjectPosition.z = -1f;
+
+        if (offset.x != 0)
+        {
+            gameFieldObjectPosition.x = Mathf.Sign(offset.x) * (GameFieldGrid.Instance.GetCellSize().x / 2f + (Mathf.Abs(offset.x) - 1) * GameFieldGrid.Instance.GetCellSize().x);
+        }
+        else
+        {
+            gameFieldObjectPosition.x = 0;
+        }
+
+        if (offset.y != 0)
+        {
+            gameFieldObjectPosition.y = Mathf.Sign(offset.y) * (GameFieldGrid.Instance.GetCellSize().y / 2f + (Mathf.Abs(offset.y) - 1) * GameFieldGrid.Instance.GetCellSize().y);
+        }
+        else
+        {
+            gameFieldObjectPosition.y = 0;
+        }
+
+        return gameFieldObjectPosition;
+    }
+
+}

@@ -1,0 +1,27 @@
+using UnityEngine;
+
+public class GameFieldObjectsSquareBlock : GameFieldObjectsBlock
+{
+    public override void Init(int value = 0)
+    {
+        gameFieldObjectsBlockType = GameFieldObjectsBlockType.halfSquareBlockHorizontal;
+        base.Init();
+    }
+
+ 
+    protected override void  CalculateBoxColliderSize()
+    {
+        boxCollider.size = new Vector3(GameFieldGrid.Instance.GetCellSize().x * 2f, 
+            GameFieldGrid.Instance.GetCellSize().y * 4f, 1f);
+        boxCollider.center = new Vector3(0f, GameFieldGrid.Instance.GetCellSize().y *1f, 0f);
+    }
+
+    protected override void GenerateGameFieldObjects()
+    {
+        CreateGameFieldObject(new Point( 1, 1));
+        CreateGameFieldObject(new Point( 1, -1));
+        CreateGameFieldObject(new Point( -1, 1));
+        CreateGameFieldObject(new Point( -1, -1));
+
+    }
+}
