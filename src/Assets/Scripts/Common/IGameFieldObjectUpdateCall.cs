@@ -1,0 +1,5 @@
+// Called each frame by GameFieldObjectManager for its subscribers.
+public interface IGameFieldObjectUpdateCall
+{
+	void UpdateCall();
+}

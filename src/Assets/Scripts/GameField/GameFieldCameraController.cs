@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class GameFieldCameraController : MonoBehaviour
+{
+	public static Camera GameCamera { get; private set; }
+
+	private void Awake()
+	{
+		GameCamera = GetComponent<Camera>();
+	}
+}
