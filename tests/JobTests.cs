@@ -39,7 +39,7 @@ public class JobTests : GameTest
 		Assert.Equal(new[] { "", "", "", "", "Bv", "" }, Enumerable.Range(0, 6).Select(x => At(x, 0)));
 		Assert.Equal(3, PlayerProfile.PlayerScore);
 		Assert.DoesNotContain("hand pointer", player.Screen());
-		Assert.DoesNotContain(" o ", player.Screen());
+		Assert.DoesNotContain("  o", player.Screen());
 	}
 
 	[Fact]
