@@ -192,23 +192,34 @@ namespace UnityEngine
 			get { return Path.Combine(Folder, "PlayerPrefs.txt"); }
 		}
 
-		private static Dictionary<string, int> Read()
+		private static string loadedFolder;
+		private static Dictionary<string, int> values;
+
+		// Read once for each folder; each change is written at once.
+		private static Dictionary<string, int> Values
 		{
-			return File.Exists(FilePath)
-				? File.ReadAllLines(FilePath).Select(line => line.Split('=')).ToDictionary(item => item[0], item => int.Parse(item[1]))
-				: new Dictionary<string, int>();
+			get
+			{
+				if (loadedFolder != Folder)
+				{
+					values = File.Exists(FilePath)
+						? File.ReadAllLines(FilePath).Select(line => line.Split('=')).ToDictionary(item => item[0], item => int.Parse(item[1]))
+						: new Dictionary<string, int>();
+					loadedFolder = Folder;
+				}
+				return values;
+			}
 		}
 
 		public static int GetInt(string key, int defaultValue)
 		{
 			int value;
-			return Read().TryGetValue(key, out value) ? value : defaultValue;
+			return Values.TryGetValue(key, out value) ? value : defaultValue;
 		}
 
 		public static void SetInt(string key, int value)
 		{
-			Dictionary<string, int> values = Read();
-			values[key] = value;
+			Values[key] = value;
 			Directory.CreateDirectory(Folder);
 			File.WriteAllLines(FilePath, values.Select(item => item.Key + "=" + item.Value));
 		}
