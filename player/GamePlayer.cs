@@ -184,8 +184,8 @@ public class GamePlayer
 			Vector3 position = handPointer.transform.position;
 			screen.AppendLine(string.Format("hand pointer at ({0:0.0}, {1:0.0})", position.x, position.y));
 		}
-		IEnumerable<string> skinsInUse = Enum.GetNames(typeof(eGameSkinType))
-			.Where(skin => UnityEngine.Object.FindObjectsOfType<SpriteRenderer>().Any(item => item.sprite != null && item.sprite.name.Contains(skin)));
+		string[] spriteNames = UnityEngine.Object.FindObjectsOfType<SpriteRenderer>().Where(item => item.sprite != null).Select(item => item.sprite.name).ToArray();
+		IEnumerable<string> skinsInUse = Enum.GetNames(typeof(eGameSkinType)).Where(skin => spriteNames.Any(name => name.Contains(skin)));
 		screen.AppendLine("skin: " + PlayerProfile.GameSkinType + " (sprites of " + string.Join(", ", skinsInUse) + ")");
 		return screen.ToString();
 	}
