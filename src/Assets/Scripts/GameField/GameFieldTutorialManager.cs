@@ -61,7 +61,7 @@ public class GameFieldTutorialManager : MonoBehaviour
 		return step < tutorialGameFieldObjectsBlocks.Length ? tutorialGameFieldObjectsBlocks[step] : null;
 	}
 
-	public List<Point> GetTutoriallGameFieldObjectsBlockDropPosition()
+	public List<Point> GetTutorialGameFieldObjectsBlockDropPosition()
 	{
 		int step = GameFieldManager.Instance.LevelStep;
 		return step < tutorialGameFieldObjectsBlockDropPositions.Length ? tutorialGameFieldObjectsBlockDropPositions[step] : null;

@@ -20,7 +20,7 @@ public class GameFieldObjectPanel : MonoBehaviour_ChangeSkin
 	private GameObject gameFieldObjectsSingleBlockPrefab;
 
 	private int gameFieldObjectsBlocksOnPanel = 4;
-	private float gameFieldObjectsBlocksContaineroOxOffset = 0.0f;
+	private float gameFieldObjectsBlocksContainerOxOffset = 0.0f;
 
 	private List<GameFieldObjectsBlockBase> gameFieldObjectsBlocksList = new List<GameFieldObjectsBlockBase>();
 
@@ -58,7 +58,7 @@ public class GameFieldObjectPanel : MonoBehaviour_ChangeSkin
 
 		gameObject.transform.position = new Vector3(gameObject.transform.position.x, (fieldDownYPoint + cameraDownYPoint) * 0.5f, gameObject.transform.position.z);
 
-		gameFieldObjectsBlocksContaineroOxOffset = GameFieldCameraController.GameCamera.orthographicSize * 2 * (Screen.width * 1.0f / Screen.height);
+		gameFieldObjectsBlocksContainerOxOffset = GameFieldCameraController.GameCamera.orthographicSize * 2 * (Screen.width * 1.0f / Screen.height);
 	}
 
 	public void GenerateGameFieldObjectsBlocks()
@@ -228,7 +228,7 @@ public class GameFieldObjectPanel : MonoBehaviour_ChangeSkin
 		int direction = 0;
 
 		gameFieldObjectsBlock.SetGameFieldObjectsInBlock(GameFieldTutorialManager.Instance.GetTutorialGameFieldObjectsBlock());
-		gameFieldObjectsBlock.SetAvailablePositionForDrop(GameFieldTutorialManager.Instance.GetTutoriallGameFieldObjectsBlockDropPosition());
+		gameFieldObjectsBlock.SetAvailablePositionForDrop(GameFieldTutorialManager.Instance.GetTutorialGameFieldObjectsBlockDropPosition());
 		gameFieldObjectsBlock.Init(direction);
 
 		return gameFieldObjectsBlock;

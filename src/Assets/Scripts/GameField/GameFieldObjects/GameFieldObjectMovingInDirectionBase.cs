@@ -110,11 +110,11 @@ public abstract class GameFieldObjectMovingInDirectionBase : GameFieldObjectBase
 
             DOVirtual.Float(0, 1, 0.6f, (value =>
             {
-            })).OnComplete((OnEndEndMovingAnimation));
+            })).OnComplete((OnEndMovingAnimation));
         }
     }
 
-    protected virtual void OnEndEndMovingAnimation()
+    protected virtual void OnEndMovingAnimation()
     {
         gameFieldObjectSpriteRenderer.gameObject.transform.localScale = Vector3.one;
         gameFieldObjectSpriteRenderer.gameObject.transform.localPosition = Vector3.zero;
@@ -167,13 +167,13 @@ public abstract class GameFieldObjectMovingInDirectionBase : GameFieldObjectBase
             Point nextPosition = GameFieldGrid.Instance.GetNearPoint(cellPosition, directionOfTravel);
             if (nextPosition != cellPosition)
             {
-                bool occupingNeedCell = false;
+                bool canOccupyNextCell = false;
 
                 GameFieldGridCell gameFieldGridCell = GameFieldGrid.Instance.GetGameFieldGridCell(nextPosition);
 
                 if (gameFieldGridCell.GameFieldObjectsOnCell.Count == 0)
                 {
-                    occupingNeedCell = true;
+                    canOccupyNextCell = true;
                 }
 
                 if (gameFieldGridCell.GameFieldObjectsOnCell.Count > 0 &&
@@ -182,10 +182,10 @@ public abstract class GameFieldObjectMovingInDirectionBase : GameFieldObjectBase
                         (item as GameFieldObjectMovingInDirectionBase).isMoving &&
                         (item as GameFieldObjectMovingInDirectionBase).directionOfTravel == directionOfTravel))
                 {
-                    occupingNeedCell = true;
+                    canOccupyNextCell = true;
                 }
 
-                if (occupingNeedCell)
+                if (canOccupyNextCell)
                 {
                     OccupyNextCell(nextPosition);
                     StartMoving();

@@ -13,9 +13,9 @@ public class GameFieldObjectsBlock : GameFieldObjectsBlockBase
     protected bool blockEnableDisableState = true;
 
     protected Vector3 positionOffset = Vector3.zero;
-    protected List<GameFieldObjectBase> gameFiledObjectsList = new List<GameFieldObjectBase>();
-    protected List<GameFieldObjectBase> gameFiledObjectsFinalPositionPointerList = new List<GameFieldObjectBase>();
-    protected List<Point> gameFiledObjectPointsList = new List<Point>();
+    protected List<GameFieldObjectBase> gameFieldObjectsList = new List<GameFieldObjectBase>();
+    protected List<GameFieldObjectBase> gameFieldObjectsFinalPositionPointerList = new List<GameFieldObjectBase>();
+    protected List<Point> gameFieldObjectPointsList = new List<Point>();
 
     public enum eGameFieldObjectsBlockOperationMode
     {
@@ -92,11 +92,11 @@ public class GameFieldObjectsBlock : GameFieldObjectsBlockBase
             tweener.Kill(false);
         }
 
-        float delay = 0.3f;
+        float duration = 0.3f;
         
         if (operationMode == eGameFieldObjectsBlockOperationMode.standardMode)
         {
-            tweener = gameObject.transform.DOScale(1f, delay).OnComplete(() =>
+            tweener = gameObject.transform.DOScale(1f, duration).OnComplete(() =>
             {
                 tweener = null;
             });
@@ -104,7 +104,7 @@ public class GameFieldObjectsBlock : GameFieldObjectsBlockBase
 
         if (operationMode != eGameFieldObjectsBlockOperationMode.standardMode)
         {
-            tweener = gameObject.transform.DOScale(1.2f, delay).OnComplete(() =>
+            tweener = gameObject.transform.DOScale(1.2f, duration).OnComplete(() =>
             {
                 tweener = null;
             });
@@ -270,18 +270,18 @@ public class GameFieldObjectsBlock : GameFieldObjectsBlockBase
 
         gameObject.transform.position = pointerPositionInWorld + positionOffset;
 
-        for (int i = 0; i < gameFiledObjectsList.Count; i++)
+        for (int i = 0; i < gameFieldObjectsList.Count; i++)
         {
-            if (GameFieldGrid.Instance.PositionIsInGameFieldGrid(gameFiledObjectsList[i].gameObject.transform
+            if (GameFieldGrid.Instance.PositionIsInGameFieldGrid(gameFieldObjectsList[i].gameObject.transform
                 .position))
             {
-                gameFiledObjectPointsList[i] = GameFieldGrid.Instance.WorldPositionToCellPosition(
-                    gameFiledObjectsList[i].gameObject.transform
+                gameFieldObjectPointsList[i] = GameFieldGrid.Instance.WorldPositionToCellPosition(
+                    gameFieldObjectsList[i].gameObject.transform
                         .position);
             }
             else
             {
-                gameFiledObjectPointsList[i] = new Point(-1, -1);
+                gameFieldObjectPointsList[i] = new Point(-1, -1);
             }
         }
 
@@ -299,7 +299,7 @@ public class GameFieldObjectsBlock : GameFieldObjectsBlockBase
         
         boxCollider.enabled = false;
 
-        gameFiledObjectsList.ForEach(item => { item.EnableDisableGameFieldObject(false); });
+        gameFieldObjectsList.ForEach(item => { item.EnableDisableGameFieldObject(false); });
     }
 
     public override void UnlockGameFieldObjectsBlock()
@@ -311,7 +311,7 @@ public class GameFieldObjectsBlock : GameFieldObjectsBlockBase
         
         boxCollider.enabled = true;
         
-        gameFiledObjectsList.ForEach(item => { item.EnableDisableGameFieldObject(true); });
+        gameFieldObjectsList.ForEach(item => { item.EnableDisableGameFieldObject(true); });
     }
 
     public override void UpdateCall()
@@ -360,14 +360,14 @@ public class GameFieldObjectsBlock : GameFieldObjectsBlockBase
     protected virtual void SetGameFieldObjectsOnGameField()
     {
         GameFieldManager.Instance.AddLevelStep();
-        foreach (GameFieldObjectMovingInDirectionBase gameFieldObject in gameFiledObjectsList)
+        foreach (GameFieldObjectMovingInDirectionBase gameFieldObject in gameFieldObjectsList)
         {
             Point cellPosition =
                 GameFieldGrid.Instance.WorldPositionToCellPosition(gameFieldObject.gameObject.transform.position);
             gameFieldObject.InitData(cellPosition);
         }
 
-        gameFiledObjectsList.Clear();
+        gameFieldObjectsList.Clear();
     }
 
     protected virtual Vector3 CalculateDropZone()
@@ -375,11 +375,11 @@ public class GameFieldObjectsBlock : GameFieldObjectsBlockBase
         var dropZone = new Vector3(0, 0, -0.5f);
         bool valid = true;
 
-        for (int i = 0; i < gameFiledObjectPointsList.Count; i++)
+        for (int i = 0; i < gameFieldObjectPointsList.Count; i++)
         {
-            if (gameFiledObjectPointsList[i] != new Point(-1, -1))
+            if (gameFieldObjectPointsList[i] != new Point(-1, -1))
             {
-                dropZone += GameFieldGrid.Instance.CellPositionToWorldPosition(gameFiledObjectPointsList[i]);
+                dropZone += GameFieldGrid.Instance.CellPositionToWorldPosition(gameFieldObjectPointsList[i]);
             }
             else
             {
@@ -390,7 +390,7 @@ public class GameFieldObjectsBlock : GameFieldObjectsBlockBase
 
         if (valid)
         {
-            dropZone = new Vector3(dropZone.x / gameFiledObjectPointsList.Count, dropZone.y / gameFiledObjectPointsList.Count,
+            dropZone = new Vector3(dropZone.x / gameFieldObjectPointsList.Count, dropZone.y / gameFieldObjectPointsList.Count,
                 dropZone.z);
         }
 
@@ -405,11 +405,11 @@ public class GameFieldObjectsBlock : GameFieldObjectsBlockBase
 
         if (settedAvailablePositionForDrop == null)
         {
-            for (int i = 0; i < gameFiledObjectsList.Count; i++)
+            for (int i = 0; i < gameFieldObjectsList.Count; i++)
             {
-                if (GameFieldGrid.Instance.PointIsInGridRange(gameFiledObjectPointsList[i]))
+                if (GameFieldGrid.Instance.PointIsInGridRange(gameFieldObjectPointsList[i]))
                 {
-                    if (GameFieldGrid.Instance.GetGameFieldGridCell(gameFiledObjectPointsList[i])
+                    if (GameFieldGrid.Instance.GetGameFieldGridCell(gameFieldObjectPointsList[i])
                             .GameFieldObjectsOnCell.Count > 0)
                     {
                         availablePosition = false;
@@ -423,12 +423,12 @@ public class GameFieldObjectsBlock : GameFieldObjectsBlockBase
         }
         else
         {
-            for (int i = 0; i < gameFiledObjectsList.Count; i++)
+            for (int i = 0; i < gameFieldObjectsList.Count; i++)
             {
-                if (GameFieldGrid.Instance.PointIsInGridRange(gameFiledObjectPointsList[i])
-                    && settedAvailablePositionForDrop.Exists(item => item == gameFiledObjectPointsList[i]))
+                if (GameFieldGrid.Instance.PointIsInGridRange(gameFieldObjectPointsList[i])
+                    && settedAvailablePositionForDrop.Exists(item => item == gameFieldObjectPointsList[i]))
                 {
-                    if (GameFieldGrid.Instance.GetGameFieldGridCell(gameFiledObjectPointsList[i])
+                    if (GameFieldGrid.Instance.GetGameFieldGridCell(gameFieldObjectPointsList[i])
                             .GameFieldObjectsOnCell.Count > 0)
                     {
                         availablePosition = false;
@@ -454,12 +454,12 @@ public class GameFieldObjectsBlock : GameFieldObjectsBlockBase
         {
             List<Point> pointsOccupiedByFutureCells = new List<Point>();
 
-            for (int i = 0; i < gameFiledObjectsFinalPositionPointerList.Count; i++)
+            for (int i = 0; i < gameFieldObjectsFinalPositionPointerList.Count; i++)
             {
-                gameFiledObjectsFinalPositionPointerList[i].gameObject.transform.position =
-                    GameFieldGrid.Instance.CellPositionToWorldPosition(gameFiledObjectPointsList[i]);
+                gameFieldObjectsFinalPositionPointerList[i].gameObject.transform.position =
+                    GameFieldGrid.Instance.CellPositionToWorldPosition(gameFieldObjectPointsList[i]);
 
-                pointsOccupiedByFutureCells.Add(gameFiledObjectPointsList[i]);
+                pointsOccupiedByFutureCells.Add(gameFieldObjectPointsList[i]);
             }
 
             bool continueCalculation = true;
@@ -468,7 +468,7 @@ public class GameFieldObjectsBlock : GameFieldObjectsBlockBase
             {
                 continueCalculation = false;
 
-                for (int i = 0; i < gameFiledObjectsFinalPositionPointerList.Count; i++)
+                for (int i = 0; i < gameFieldObjectsFinalPositionPointerList.Count; i++)
                 {
                     bool continueCalculationCurrent = true;
 
@@ -477,24 +477,24 @@ public class GameFieldObjectsBlock : GameFieldObjectsBlockBase
                         continueCalculationCurrent = false;
 
                         Point currentCellPosition =
-                            GameFieldGrid.Instance.WorldPositionToCellPosition(gameFiledObjectsFinalPositionPointerList[i]
+                            GameFieldGrid.Instance.WorldPositionToCellPosition(gameFieldObjectsFinalPositionPointerList[i]
                                 .gameObject.transform
                                 .position);
                         Point nextPosition = GameFieldGrid.Instance.GetNearPoint(currentCellPosition,
-                            ((GameFieldObjectMovingInDirectionBase)gameFiledObjectsFinalPositionPointerList[i])
+                            ((GameFieldObjectMovingInDirectionBase)gameFieldObjectsFinalPositionPointerList[i])
                             .directionOfTravel);
 
                         if ((nextPosition != currentCellPosition) &&
                             (GameFieldGrid.Instance.GetGameFieldGridCell(nextPosition, false).GameFieldObjectsOnCell
                                  .Count == 0) &&
-                            (gameFiledObjectsFinalPositionPointerList.TrueForAll(
+                            (gameFieldObjectsFinalPositionPointerList.TrueForAll(
                                 item =>
                                     GameFieldGrid.Instance.WorldPositionToCellPosition(item.gameObject.transform
                                         .position) != nextPosition)))
                         {
                             continueCalculation = true;
                             continueCalculationCurrent = true;
-                            gameFiledObjectsFinalPositionPointerList[i].gameObject.transform.position =
+                            gameFieldObjectsFinalPositionPointerList[i].gameObject.transform.position =
                                 GameFieldGrid.Instance.CellPositionToWorldPosition(nextPosition);
 
                             pointsOccupiedByFutureCells.Add(nextPosition);
@@ -514,7 +514,7 @@ public class GameFieldObjectsBlock : GameFieldObjectsBlockBase
     {
         if (blockEnableDisableState != value)
         {
-            gameFiledObjectsList.ForEach(item => item.EnableDisableGameFieldObject(value));
+            gameFieldObjectsList.ForEach(item => item.EnableDisableGameFieldObject(value));
             blockEnableDisableState = value;
         }
     }
@@ -554,8 +554,8 @@ public class GameFieldObjectsBlock : GameFieldObjectsBlockBase
         gameFieldObject.gameObject.transform.SetParent(gameObject.transform);
         gameFieldObject.gameObject.transform.localPosition = CalculateGameFieldObjectPosition(offset);
 
-        gameFiledObjectsList.Add(gameFieldObject);
-        gameFiledObjectPointsList.Add(
+        gameFieldObjectsList.Add(gameFieldObject);
+        gameFieldObjectPointsList.Add(
             GameFieldGrid.Instance.WorldPositionToCellPosition(gameFieldObject.gameObject.transform.position));
 
         CreateGameFieldObjectFinalPositionPointer(gameFieldObject);
@@ -571,8 +571,8 @@ public class GameFieldObjectsBlock : GameFieldObjectsBlockBase
         gameFieldObject.gameObject.transform.localPosition =
             CalculateGameFieldObjectPosition(gameFieldObjectData.position);
 
-        gameFiledObjectsList.Add(gameFieldObject);
-        gameFiledObjectPointsList.Add(
+        gameFieldObjectsList.Add(gameFieldObject);
+        gameFieldObjectPointsList.Add(
             GameFieldGrid.Instance.WorldPositionToCellPosition(gameFieldObject.gameObject.transform.position));
 
         CreateGameFieldObjectFinalPositionPointer(gameFieldObject);
@@ -598,7 +598,7 @@ public class GameFieldObjectsBlock : GameFieldObjectsBlockBase
             gameFieldObjectsFinalPositionContainer.transform);
         gameFieldObjectFinalPositionPointer.EnableFinalPositionPointerMode();
 
-        gameFiledObjectsFinalPositionPointerList.Add(gameFieldObjectFinalPositionPointer);
+        gameFieldObjectsFinalPositionPointerList.Add(gameFieldObjectFinalPositionPointer);
     }
 
     public override void SetGameFieldObjectsBlockOperationMode(

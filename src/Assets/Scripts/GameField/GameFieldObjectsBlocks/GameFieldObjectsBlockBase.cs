@@ -10,7 +10,7 @@ public abstract class GameFieldObjectsBlockBase : MonoBehaviour_ChangeSkin,
     public abstract void Init(int value = 0);
     public abstract void SetGameFieldObjectsInBlock(List<GameFieldObjectData> value);
     public abstract void SetAvailablePositionForDrop(List<Point> value);
-    public abstract void SetGameFieldObjectsBlockOperationMode( GameFieldObjectsBlock.eGameFieldObjectsBlockOperationMode OperationMode, int RefreshCount);
+    public abstract void SetGameFieldObjectsBlockOperationMode( GameFieldObjectsBlock.eGameFieldObjectsBlockOperationMode OperationMode, int ActionCount);
     public abstract void ScaleToNeededSize();
 
     public abstract void OnBeginDrag(PointerEventData eventData);
