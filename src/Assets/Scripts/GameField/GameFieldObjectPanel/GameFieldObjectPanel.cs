@@ -225,11 +225,9 @@ public class GameFieldObjectPanel : MonoBehaviour_ChangeSkin
 		tempGameFieldObjectsBlock.transform.SetParent(gameFieldObjectsBlocksContainer);
 		GameFieldObjectsBlockBase gameFieldObjectsBlock = tempGameFieldObjectsBlock.GetComponent<GameFieldObjectsBlockBase>();
 
-		int direction = 0;
-
 		gameFieldObjectsBlock.SetGameFieldObjectsInBlock(GameFieldTutorialManager.Instance.GetTutorialGameFieldObjectsBlock());
 		gameFieldObjectsBlock.SetAvailablePositionForDrop(GameFieldTutorialManager.Instance.GetTutorialGameFieldObjectsBlockDropPosition());
-		gameFieldObjectsBlock.Init(direction);
+		gameFieldObjectsBlock.Init(0);
 
 		return gameFieldObjectsBlock;
 	}
@@ -239,10 +237,8 @@ public class GameFieldObjectPanel : MonoBehaviour_ChangeSkin
 		tempGameFieldObjectsBlock.transform.SetParent(gameFieldObjectsBlocksContainer);
 		GameFieldObjectsBlockBase gameFieldObjectsBlock = tempGameFieldObjectsBlock.GetComponent<GameFieldObjectsBlockBase>();
 
-		int direction = 0;
-
 		gameFieldObjectsBlock.SetGameFieldObjectsInBlock(new List<GameFieldObjectData>{new GameFieldObjectData(new Point(0, 0), GameFieldObjectDirectionOfMoving.None, ArrowColor.Rainbow, true)});
-		gameFieldObjectsBlock.Init(direction);
+		gameFieldObjectsBlock.Init(0);
 
 		return gameFieldObjectsBlock;
 	}

@@ -108,9 +108,9 @@ public abstract class GameFieldObjectMovingInDirectionBase : GameFieldObjectBase
 
             animation.Play(string.Format("ArrowCollision{0}Animation", directionOfTravel));
 
-            DOVirtual.Float(0, 1, 0.6f, (value =>
+            DOVirtual.Float(0, 1, 0.6f, value =>
             {
-            })).OnComplete((OnEndMovingAnimation));
+            }).OnComplete(OnEndMovingAnimation);
         }
     }
 
